@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace mTwitter
+{
+    public partial class MainPage
+    {
+        internal TextBlock Windows7Twitter;
+        internal TextBox txttweet;
+        internal Button btnTwiiter;
+        internal ListBox listBox1;
+    }
+}
