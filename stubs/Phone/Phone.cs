@@ -189,6 +189,10 @@ namespace Microsoft.Phone.Controls
 
         public override void OperationStarted() => Interlocked.Increment(ref operations);
 
-        public override void OperationCompleted() => Interlocked.Decrement(ref operations);
+        public override void OperationCompleted()
+        {
+            Interlocked.Decrement(ref operations);
+            work.Add(() => { });
+        }
     }
 }

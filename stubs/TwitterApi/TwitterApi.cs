@@ -1,6 +1,5 @@
 // Stand-in for Twitter's REST API v1, shut down: answers user_timeline.xml from timeline.xml.
 using System;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
@@ -29,8 +28,7 @@ public static class TwitterApi
             .Where(s => s.Element("user").Element("screen_name").Value.ToLower() == name?.ToLower()).ToList();
         var response = context.Response;
         if (context.Request.Url.AbsolutePath == "/1/statuses/user_timeline.xml" && statuses.Count > 0)
-            using (var writer = new StreamWriter(response.OutputStream))
-                writer.Write(new XElement("statuses", statuses));
+            new XElement("statuses", statuses).Save(response.OutputStream);
         else
             response.StatusCode = 404;
         response.Close();
