@@ -7,6 +7,8 @@ using System.Xml.Linq;
 
 public static class TwitterApi
 {
+    static readonly XElement Timeline = XElement.Load(AppContext.BaseDirectory + "timeline.xml");
+
     public static void Main(string[] args) => Start(int.Parse(args[0])).Wait();
 
     public static Task Start(int port)
@@ -24,7 +26,7 @@ public static class TwitterApi
     static void Answer(HttpListenerContext context)
     {
         var name = context.Request.QueryString["screen_name"];
-        var statuses = XElement.Load(AppContext.BaseDirectory + "timeline.xml").Elements("status")
+        var statuses = Timeline.Elements("status")
             .Where(s => s.Element("user").Element("screen_name").Value.ToLower() == name?.ToLower()).ToList();
         var response = context.Response;
         if (context.Request.Url.AbsolutePath == "/1/statuses/user_timeline.xml" && statuses.Count > 0)
