@@ -21,10 +21,10 @@ public class MainPageTests
     public void SearchListsTheStatusesOfTheNameTyped()
     {
         var phone = new Phone();
-        phone.Touch("btnTwiiter");
+        phone.Touch("btnTwitter");
         Assert.Equal(Start, phone.Screen());
         phone.Touch("txttweet=JoaoSilva");
-        phone.Touch("btnTwiiter");
+        phone.Touch("btnTwitter");
         Assert.Equal("mTwitter\nJoaoSilva\nJoaoSilva\nBuscar\nhttp://a1.twimg.com/joao.png\njoaosilva\nTestando o mTwitter\nTue Nov 23 14:02:11 +0000 2010\n"
             + "http://a1.twimg.com/joao.png\njoaosilva\nPrimeiro tweet\nSun Nov 21 18:45:00 +0000 2010\n", phone.Screen());
     }

@@ -6,7 +6,7 @@ namespace mTwitter
     {
         internal TextBlock Windows7Twitter;
         internal TextBox txttweet;
-        internal Button btnTwiiter;
+        internal Button btnTwitter;
         internal ListBox listBox1;
     }
 }

@@ -15,10 +15,10 @@ namespace mTwitter
         {            
             InitializeComponent();
             SupportedOrientations = SupportedPageOrientation.Portrait | SupportedPageOrientation.Landscape;
-            btnTwiiter.Click += new RoutedEventHandler(btnTwiiter_Click);
+            btnTwitter.Click += new RoutedEventHandler(btnTwitter_Click);
         }
 
-        void btnTwiiter_Click(object sender, RoutedEventArgs e)
+        void btnTwitter_Click(object sender, RoutedEventArgs e)
         {
             WebClient client = new WebClient();
             client.DownloadStringCompleted += new DownloadStringCompletedEventHandler(client_DownloadStringCompleted);
